@@ -1,6 +1,5 @@
 using UnityEngine;
 using RALNEVAN.Basics;
-using RALNEVAN.PhysicalWeapons;
 using RALNEVAN.Generic;
 
 

@@ -114,7 +114,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                 // This only orients the transform. The velocity set above already follows
                 // newForward.
                 this.transform.forward = launchZone.forward;
-                this.GetComponent<TrailRenderer>().ResetMissingScriptsFinderVariables(this);
+                this.GetComponent<TrailRenderer>().Clear();
                 this.timeBeforeShowing = 0; 
                 if (this.Weapon_Bullet)
                 {

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALNEVAN.Generic
+{
+    /// <summary>
+    /// Base of every vehicle's driving controller.
+    /// </summary>
+    public class GenericVehicleController : MonoBehaviour
+    {
+    }
+}
