@@ -20,10 +20,7 @@ namespace UnityEngine
         /// <summary>Clears the scene, time, input, saved prefs, ignored pairs and reseeds Random.</summary>
         public static void Reset(int seed = 0)
         {
-            foreach (GameObject g in SceneObjects()) { if (g.transform.parent == null) { DestroyNow(g); } }
-            objects.Clear();
-            destroyQueue.Clear();
-            invokes.Clear();
+            ClearScene();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.values.Clear();
@@ -32,6 +29,15 @@ namespace UnityEngine
             Screen.width = 1280;
             Screen.height = 720;
             LoadedLevel = null;
+        }
+
+        /// <summary>Destroys every object, as loading another scene does; saved prefs stay.</summary>
+        public static void ClearScene()
+        {
+            foreach (GameObject g in SceneObjects()) { if (g.transform.parent == null) { DestroyNow(g); } }
+            objects.Clear();
+            destroyQueue.Clear();
+            invokes.Clear();
         }
 
         /// <summary>Makes an object that stands for a prefab: it is not in the scene and gets no
