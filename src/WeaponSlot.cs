@@ -49,10 +49,8 @@ public class WeaponSlot : MonoBehaviour {
 					}
 					break;
 				case State.used:
-					// Reads the icon at currentSlot, not i, so every used slot draws the current
-					// weapon.
-					weaponSlot[currentSlot].rectTransform.localScale = new Vector3(1f, 1f, 1f);
-					weaponSlot[currentSlot].sprite = weaponSelect.GetCurrentWeaponIcon();
+					weaponSlot[i].rectTransform.localScale = new Vector3(1f, 1f, 1f);
+					weaponSlot[i].sprite = weaponSelect.GetCurrentWeaponIcon();
 					break;
 			}
 		}

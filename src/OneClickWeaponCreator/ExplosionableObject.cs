@@ -67,13 +67,9 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 		#endregion
 		
-		/// <summary>
-		/// Clears the whole shared list when any single instance is destroyed, so the other objects
-		/// stop being reachable by chain reactions.
-		/// </summary>
 		void OnDestroy()
 		{
-			explosionableObjectList.Clear();
+			explosionableObjectList.Remove(this);
 		}
 	}
 

@@ -85,7 +85,6 @@ namespace RALNEVAN.OneClickWeaponCreator
         {
             if (isSinking)
             {
-                // isSinking is never set in the code shown, so this branch does not run.
                 transform.Translate(-Vector3.up * sinkSpeed * Time.deltaTime);
             }
 
@@ -168,6 +167,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
         public void StartSinking()
         {
+            isSinking = true;
         }
     }
 }

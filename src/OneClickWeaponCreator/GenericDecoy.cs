@@ -47,12 +47,9 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 		#endregion
 		
-		/// <summary>
-		/// Destroying any one decoy empties the whole shared list, not just this entry.
-		/// </summary>
 		void OnDestroy()
 		{
-			decoyList.Clear();
+			decoyList.Remove(this);
 		}
 	}
 

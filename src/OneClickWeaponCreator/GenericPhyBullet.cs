@@ -151,15 +151,14 @@ namespace RALNEVAN.OneClickWeaponCreator
         private void ThrowRay()
         {
             // The small upward bias keeps the direction non-zero when the bullet has not moved.
-            // The ray length is diff.magnitude, which is about 1 unit and not the distance
-            // travelled.
+            // The ray covers the path travelled since the last sweep.
             Vector3 diff = (this.transform.position - this.lastPosition).normalized + 0.001f * Vector3.up;
             Ray ray = new Ray(this.lastPosition, diff);
 
             RaycastHit hit;
             // A hit ends the bullet only when a MainCharacter exists, because that character is
             // what applies the hit.
-            if (Physics.Raycast(ray, out hit, diff.magnitude))
+            if (Physics.Raycast(ray, out hit, Vector3.Distance(this.transform.position, this.lastPosition)))
             {
                 if (MainCharacter.Singleton)
                 {
@@ -182,10 +181,9 @@ namespace RALNEVAN.OneClickWeaponCreator
         //Using FixedUpdate method for having more realistic physics
         private void FixedUpdate()
         {
-            // Points the bullet along its travel direction before the sweep. Because lastPosition
-            // is updated first, the ThrowRay that follows starts from the current position.
+            // Points the bullet along its travel direction before the sweep, which starts from
+            // where the last sweep ended.
             this.transform.forward = ((this.transform.position - this.lastPosition).normalized) + 0.001f * Vector3.up;
-            this.lastPosition = this.transform.position;
             ThrowRay();
             // The trail is drawn only during bullet time.
             this.GetComponent<TrailRenderer>().enabled = MainCharacter.Singleton && MainCharacter.Singleton.GetBulletTimeEnabled();

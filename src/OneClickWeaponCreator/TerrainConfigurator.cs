@@ -35,8 +35,7 @@ namespace RALNEVAN.OneClickWeaponCreator
             actualTerrain.treeBillboardDistance = 0.0f;
             actualTerrain.detailObjectDistance = 0.0f;
             actualTerrain.detailObjectDensity = 0.0f;
-            // This sets tree distance to zero each frame, replacing the 400 set in Start.
-            actualTerrain.treeDistance = 0.0f;
+            actualTerrain.treeDistance = 400.0f;
 	    }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace RALNEVAN.OneClickWeaponCreator
 {
     /// <summary>
-    /// This shotgun box calls the machine-gun reload, ReloadMachineGunTypeWeapons.
+    /// Ammo box that refills shotgun weapons after the base box action.
     /// </summary>
     public class WeaponRecharger_ShotGun : GenericReinforcementBox
     {
@@ -12,7 +12,7 @@ namespace RALNEVAN.OneClickWeaponCreator
             base.BoxAction();
             if (MainCharacter.Singleton)
             {
-                MainCharacter.Singleton.ReloadMachineGunTypeWeapons();
+                MainCharacter.Singleton.ReloadShotGunTypeWeapons();
             }
         }
     }
