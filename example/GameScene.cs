@@ -69,8 +69,9 @@ namespace Example
             if (kind == MonoBehaviourKind.Bullet)
             {
                 // Bullets pass through what they meet; their ray sweep and the targets' trigger
-                // messages report the hit.
+                // messages report the hit. Rays pass through bullets.
                 collider.isTrigger = true;
+                prefab.layer = 2;
                 prefab.AddComponent<TrailRenderer>();
                 Child(prefab, "Weapon_Bullet", typeof(Renderer));
                 prefab.AddComponent<GenericPhyBullet>();

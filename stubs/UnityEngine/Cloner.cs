@@ -30,6 +30,7 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(source.objectName, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             g.active = source.active;
+            g.layer = source.layer;
             made.Add(g);
             map[source] = g;
             map[source.transform] = g.transform;

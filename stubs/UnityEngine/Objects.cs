@@ -58,6 +58,8 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool active = true;
         [NonSerialized] internal bool asset;
+        /// <summary>Layer 2 is the engine's "Ignore Raycast": rays pass through it.</summary>
+        public int layer;
         public Transform transform { get; private set; }
 
         public GameObject(string name) : this(name, new Type[0]) { }

@@ -112,7 +112,7 @@ namespace UnityEngine
         static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
             var hits = new List<RaycastHit>();
-            foreach (Collider c in LiveColliders())
+            foreach (Collider c in LiveColliders().Where(c => c.gameObject.layer != 2))
             {
                 if (Enter(ray.origin, ray.direction, c.transform.position, c.Extents, out float t, out Vector3 normal) && t <= maxDistance)
                 {
