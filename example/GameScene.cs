@@ -139,12 +139,16 @@ namespace Example
 
         public static T Box<T>(Vector3 position) where T : GenericReinforcementBox
         {
-            GameObject box = new GameObject(typeof(T).Name);
+            return (T)Box(typeof(T), position);
+        }
+
+        public static GenericReinforcementBox Box(Type type, Vector3 position)
+        {
+            GameObject box = new GameObject(type.Name);
             box.transform.position = position;
             box.AddComponent<BoxCollider>();
             box.AddComponent<Rigidbody>();
-            box.AddComponent<AudioSource>();
-            T reinforcement = box.AddComponent<T>();
+            GenericReinforcementBox reinforcement = (GenericReinforcementBox)box.AddComponent(type);
             reinforcement.objectTakenSound = new AudioClip("Taken");
             return reinforcement;
         }

@@ -127,13 +127,12 @@ namespace UnityEngine
 
         bool IFrameAdvanced.Running { get { velocity = enabled ? velocity : Vector3.zero; return enabled && hasTarget; } }
 
-        /// <summary>Straight toward the destination; no path finding.</summary>
+        /// <summary>Straight toward the destination until within stopping distance; no path finding.</summary>
         void IFrameAdvanced.Advance(float dt)
         {
             Vector3 way = target - transform.position;
-            float left = way.magnitude - stoppingDistance;
-            if (left <= 0 || dt <= 0) { velocity = Vector3.zero; return; }
-            Vector3 step = way.normalized * Math.Min(speed * dt, left);
+            if (way.magnitude <= stoppingDistance || dt <= 0) { velocity = Vector3.zero; return; }
+            Vector3 step = way.normalized * Math.Min(speed * dt, way.magnitude);
             transform.position = transform.position + step;
             velocity = step / dt;
             if (updateRotation && step != Vector3.zero) { transform.forward = new Vector3(step.x, 0, step.z); }
