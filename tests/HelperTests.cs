@@ -13,7 +13,9 @@ namespace Tests
         {
             MainCharacter player = GameScene.Game();
             player.automaticShootOnEnemies = true;
-            GameScene.Enemy(new Vector3(0, 1, 20)).staticEnemy = true;
+            GenericEnemy enemy = GameScene.Enemy(new Vector3(0, 1, 20));
+            enemy.staticEnemy = true;
+            enemy.resistance = 1000;
             GameObject crosshair = new GameObject("Crosshair", typeof(RectTransform));
             Image image = crosshair.AddComponent<Image>();
             GenericCrosshair generic = crosshair.AddComponent<GenericCrosshair>();
