@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Example;
+using RALNEVAN.Basics;
 using RALNEVAN.OneClickWeaponCreator;
 
 // Plays the host's part: the weapon menu, then the game scene it sets up, fed with input.
@@ -14,7 +17,8 @@ slot.OnBtnWeaponSlot(1);
 Console.WriteLine("Menu: weapon 1 placed in slot 1, SelectedWeapon0=" + PlayerPrefs.GetInt("SelectedWeapon0", -1) + " SelectedWeapon1=" + PlayerPrefs.GetInt("SelectedWeapon1", -1));
 
 EngineHost.ClearScene();
-MainCharacter player = GameScene.Game();
+List<GenericWeapon> allWeapons = GameScene.AllWeapons();
+MainCharacter player = GameScene.Game(allWeapons);
 GenericEnemy enemy = GameScene.Enemy(new Vector3(0, 1, 14));
 AmmunitionBox box = GameScene.Box<AmmunitionBox>(new Vector3(0, 0.5f, 4));
 MainHUD hud = MainHUD.Singleton;
@@ -28,6 +32,7 @@ Action runFrame = () =>
 };
 
 runFrame();
+Console.WriteLine("Loadout: " + string.Join(", ", allWeapons.Select(w => w.name).Where(n => BasicFunctions.GetTransformInChildsByName(player.transform, n))));
 Input.SetButton("Action", true);
 for (int i = 0; i < 500 && !enemy.GetDead(); i++) { runFrame(); }
 Input.SetButton("Action", false);

@@ -71,14 +71,10 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    /// <summary>Keeps the points its object passed while enabled; Clear forgets them.</summary>
-    public class TrailRenderer : Renderer, IFrameAdvanced
+    /// <summary>Nothing is drawn, so there is no trail for Clear to remove.</summary>
+    public class TrailRenderer : Renderer
     {
-        [NonSerialized] readonly List<Vector3> points = new List<Vector3>();
-        public int positionCount { get { return points.Count; } }
-        public void Clear() { points.Clear(); }
-        bool IFrameAdvanced.Running { get { return enabled; } }
-        void IFrameAdvanced.Advance(float dt) { points.Add(transform.position); }
+        public void Clear() { }
     }
 
     public enum LightShadows { None, Hard, Soft }

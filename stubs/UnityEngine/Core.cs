@@ -22,7 +22,7 @@ namespace UnityEngine
         public static int width = 1280, height = 720;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -42,7 +42,7 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineHost.LoadedLevel = name; }
     }
 
-    public enum KeyCode { None, E, Q, Space, Mouse0 }
+    public enum KeyCode { None, E, Q }
 
     public class Gyroscope
     {

@@ -188,7 +188,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A component the engine advances each frame (animations, agents, trails).</summary>
+    /// <summary>A component the engine advances each frame (animations, agents).</summary>
     internal interface IFrameAdvanced
     {
         bool Running { get; }
