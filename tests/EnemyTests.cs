@@ -112,12 +112,15 @@ namespace Tests
         {
             MainCharacter player = GameScene.Game();
             GeneralEnemy enemy = General(new Vector3(0, 1, 6));
-            enemy.damageWhenAttack = 10;
-            EngineHost.Run(2.0f);
-            Assert.True(player.GetLife() < 100);
-            float life = player.GetLife();
-            EngineHost.Run(0.98f);
-            Assert.Contains(life - player.GetLife(), new[] { 10f, 20f });
+            enemy.timeBetweenAttacks = 1.0f;
+            var hits = new System.Collections.Generic.List<float>();
+            for (float life = 100; Time.time < 5; EngineHost.Frame())
+            {
+                if (player.GetLife() < life) { hits.Add(Time.time); life = player.GetLife(); }
+            }
+            Assert.Equal(100 - hits.Count * enemy.damageWhenAttack, player.GetLife());
+            Assert.InRange(hits.Count, 3, 4);
+            for (int i = 1; i < hits.Count; i++) { Assert.Equal(1.0f, hits[i] - hits[i - 1], 1); }
         }
 
         [Fact]
