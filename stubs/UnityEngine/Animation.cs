@@ -14,7 +14,8 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public float speed = 1f, time;
+        public float speed = 1f;
+        internal float time;
         internal float length;
         internal bool playing;
     }
