@@ -157,26 +157,27 @@ namespace UnityEngine
             return Math.Abs(d.x) <= e.x + 1e-3f && Math.Abs(d.y) <= e.y + 1e-3f && Math.Abs(d.z) <= e.z + 1e-3f;
         }
 
-        static bool CanMeet(Collider a, Collider b)
+        static bool CanMeet(Collider a, Collider b, Dictionary<Collider, Rigidbody> bodies)
         {
-            return a.gameObject != b.gameObject && !ignored.Contains((a, b)) && (a.AttachedBody || b.AttachedBody) && a.AttachedBody != b.AttachedBody;
+            return a.gameObject != b.gameObject && !ignored.Contains((a, b)) && (bodies[a] || bodies[b]) && bodies[a] != bodies[b];
         }
 
         /// <summary>Moves the bodies, then raises the messages of the contacts that began.</summary>
         internal static void Step(float dt)
         {
             List<Collider> colliders = LiveColliders();
+            Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, c => c.AttachedBody);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Rigidbody body in EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 if (body.isKinematic || body.velocity == Vector3.zero) { continue; }
                 Vector3 start = body.position, move = body.velocity * dt;
                 float length = move.magnitude, stop = length;
-                List<Collider> own = colliders.Where(c => c.AttachedBody == body).ToList();
+                List<Collider> own = colliders.Where(c => bodies[c] == body).ToList();
                 var crossed = new List<(Collider mine, Collider other, float t)>();
                 foreach (Collider mine in own)
                 {
-                    foreach (Collider other in colliders.Where(o => CanMeet(mine, o)))
+                    foreach (Collider other in colliders.Where(o => CanMeet(mine, o, bodies)))
                     {
                         Vector3 offset = mine.transform.position - start;
                         if (Enter(start + offset, move.normalized, other.transform.position, other.Extents + mine.Extents, out float t, out _) && t <= length)
@@ -194,7 +195,7 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if (CanMeet(colliders[i], colliders[j]) && Overlap(colliders[i], colliders[j])) { now.Add(Key(colliders[i], colliders[j])); }
+                    if (CanMeet(colliders[i], colliders[j], bodies) && Overlap(colliders[i], colliders[j])) { now.Add(Key(colliders[i], colliders[j])); }
                 }
             }
             var before = touching;
