@@ -28,11 +28,13 @@ namespace Tests
             Mine mine = Explosive<Mine>("Mine", new Vector3(0, 1, 4));
             Mine chained = Explosive<Mine>("Chained", new Vector3(0, 1, 12));
             Mine destroyed = Explosive<Mine>("Destroyed", new Vector3(5, 1, 4));
+            GenericDecoy destroyedDecoy = Explosive<GenericDecoy>("DestroyedDecoy", new Vector3(-5, 1, 4));
             EngineHost.Frame();
             mine.Explode();
             Assert.True(mine.GetIsWorking());
 
             Object.Destroy(destroyed.gameObject);
+            Object.Destroy(destroyedDecoy.gameObject);
             EngineHost.Run(2.0f);
             mine.Explode();
 

@@ -67,7 +67,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 		#endregion
 		
-		void OnDestroy()
+		protected virtual void OnDestroy()
 		{
 			explosionableObjectList.Remove(this);
 		}

@@ -47,9 +47,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 		#endregion
 		
-		void OnDestroy()
+		protected override void OnDestroy()
 		{
 			decoyList.Remove(this);
+			base.OnDestroy();
 		}
 	}
 

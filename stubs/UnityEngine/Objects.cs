@@ -122,7 +122,14 @@ namespace UnityEngine
     {
         [NonSerialized] internal GameObject owner;
         public GameObject gameObject { get { return owner; } }
-        public Transform transform { get { return owner.transform; } }
+        public Transform transform
+        {
+            get
+            {
+                if (destroyed) { throw new MissingReferenceException("The " + GetType().Name + " of destroyed " + owner.objectName + " is still being accessed"); }
+                return owner.transform;
+            }
+        }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(string type) { return owner.GetComponent(type); }
@@ -149,5 +156,11 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) { EngineHost.invokes.Add((this, methodName, Time.time + time)); }
         public static void print(object message) { Debug.Log(message); }
+    }
+
+    /// <summary>Thrown where a script reaches a destroyed object, as the engine does.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }
