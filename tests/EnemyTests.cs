@@ -121,6 +121,14 @@ namespace Tests
             Assert.Equal(100 - hits.Count * enemy.damageWhenAttack, player.GetLife());
             Assert.InRange(hits.Count, 3, 4);
             for (int i = 1; i < hits.Count; i++) { Assert.Equal(1.0f, hits[i] - hits[i - 1], 1); }
+
+            enemy.Kill(null, Vector3.zero, Vector3.zero, 0, false);
+            EngineHost.Frame();
+            enemy.Resurrect(Vector3.zero);
+            enemy.GetComponent<NavMeshAgent>().enabled = false;
+            float lifeAfterRestore = player.GetLife();
+            EngineHost.Run(2.0f);
+            Assert.Equal(lifeAfterRestore, player.GetLife());
         }
 
         [Fact]
@@ -155,6 +163,8 @@ namespace Tests
             Assert.Equal(spawn, enemy.transform.position);
             Assert.Equal(100, health.currentHealth);
             Assert.True(enemy.GetComponent<NavMeshAgent>().enabled);
+            EngineHost.Run(1.0f);
+            Assert.Equal(spawn.y, enemy.transform.position.y, 3);
         }
 
         [Fact]

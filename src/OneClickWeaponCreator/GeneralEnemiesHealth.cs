@@ -115,6 +115,7 @@ namespace RALNEVAN.OneClickWeaponCreator
         private void Alive()
         {
             isDead = false;
+            isSinking = false;
             actualAgent.enabled = true;
 
 

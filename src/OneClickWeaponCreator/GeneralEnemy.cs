@@ -38,6 +38,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
         public override void Resurrect(Vector3 position)
         {
+            playerInRange = false;
             enemyHealth.Restore();
         }
 
