@@ -70,6 +70,9 @@ namespace Tests
         {
             MainCharacter player = GameScene.Game();
             EngineHost.Frame();
+            Input.SetAxis("Mouse X", 30);
+            EngineHost.Frame();
+            Input.SetAxis("Mouse X", 0);
             player.transform.position = new Vector3(5, 1, 5);
             player.ReposionatePlayerToBase("test");
             Assert.Equal(new Vector3(5, 1, 5), player.transform.position);
@@ -77,6 +80,8 @@ namespace Tests
             player.ReposionatePlayerToBase("test");
             Assert.Equal(new Vector3(0, 1, 0), player.transform.position);
             Assert.Equal("REPOSIONATED!", Message());
+            EngineHost.Frame();
+            Assert.Equal(0, player.transform.forward.x, 3);
         }
 
         [Fact]

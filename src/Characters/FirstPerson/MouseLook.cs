@@ -16,7 +16,7 @@ namespace RALNEVAN.Characters.FirstPerson
 
         public void LookRotation(Transform character, Transform camera, float yawDelta, float pitchDelta)
         {
-            CameraRotation.y += yawDelta * XSensitivity;
+            CameraRotation.y = character.localRotation.eulerAngles.y + yawDelta * XSensitivity;
             CameraRotation.x = Mathf.Clamp(CameraRotation.x - pitchDelta * YSensitivity, MinimumX, MaximumX);
             ApplyRotation(character, camera);
         }
