@@ -60,6 +60,47 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutAPlayerAGenericEnemyWanders()
+        {
+            MainCharacter.Singleton = null;
+            GenericEnemy enemy = GameScene.Enemy(new Vector3(0, 1, 30));
+            EngineHost.Run(0.1f);
+            Vector3 wander = enemy.GetComponent<NavMeshAgent>().destination;
+            Assert.InRange(wander.x, -20, 20);
+            Assert.InRange(wander.z, 10, 50);
+        }
+
+        /// <summary>An enemy of the game's own that drives an Animator.</summary>
+        public class AnimatorEnemy : GenericEnemy
+        {
+            protected override void StartExtended()
+            {
+                actualMecanimAnimator = GetComponent<Animator>();
+            }
+        }
+
+        [Fact]
+        public void AnAnimatorEnemyPlaysItsHitReactionToTheEndAndDoesNotRestartItsClip()
+        {
+            GameScene.Game();
+            GameObject g = new GameObject("Enemy");
+            g.transform.position = new Vector3(0, 1, 30);
+            g.AddComponent<CharacterController>();
+            g.AddComponent<NavMeshAgent>();
+            Animator animator = g.AddComponent<Animator>();
+            AnimatorEnemy enemy = g.AddComponent<AnimatorEnemy>();
+            EngineHost.Run(0.5f);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+            Assert.InRange(animator.GetCurrentAnimatorStateInfo(0).normalizedTime, 0.45f, 0.55f);
+
+            enemy.GetShooted(null, g.transform.position, g.transform.position, 40, 10, "test");
+            EngineHost.Run(0.5f);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Shooted_1"));
+            EngineHost.Run(0.6f);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+        }
+
+        [Fact]
         public void ShotsTakeLifeByResistanceAndTheKillCountsAndPaysOnce()
         {
             GenericSceneConfiguration.DIFFICULTY_MODE = GenericSceneConfiguration.Difficulty.medium;

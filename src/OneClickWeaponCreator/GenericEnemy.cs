@@ -77,11 +77,10 @@ namespace RALNEVAN.OneClickWeaponCreator
             else
             {
                 float actualDistance = Vector3.Distance(actualTarget, transform.position);
-                // Requires MainCharacter.Singleton to exist whenever the target is in stopping
-                // range.
+                // Within stopping range it attacks only a living player.
                 if (actualDistance <= meshAgent.stoppingDistance)
                 {
-                    if(!MainCharacter.Singleton.GetDeadState()) { characterState = CharacterState.attack_1; }
+                    if(MainCharacter.Singleton && !MainCharacter.Singleton.GetDeadState()) { characterState = CharacterState.attack_1; }
                     else { characterState = CharacterState.stopped; }                    
                 }
                 else
@@ -262,7 +261,11 @@ namespace RALNEVAN.OneClickWeaponCreator
             if(actualLegacyAnimation)
             { return actualLegacyAnimation.IsPlaying(GetActualSelectedAnimationName()); }
             else if (actualMecanimAnimator)
-            { return actualMecanimAnimator.IsInTransition(0); }
+            {
+                // The selected state plays until its first pass ends, or while a transition runs.
+                AnimatorStateInfo stateInfo = actualMecanimAnimator.GetCurrentAnimatorStateInfo(0);
+                return actualMecanimAnimator.IsInTransition(0) || (stateInfo.IsName(GetActualSelectedAnimationName()) && stateInfo.normalizedTime < 1.0f);
+            }
             return false;
         }
 
@@ -313,9 +316,9 @@ namespace RALNEVAN.OneClickWeaponCreator
                 timerBeforeTakePlayerAsTarget = 0.0f;
             }
 
-            // Random wandering waits only after the player dies; while the player lives, the
-            // countdown keeps resetting to a 2 to 8 second delay.
-            if (MainCharacter.Singleton.GetDeadState())
+            // Random wandering waits only after the player dies or while there is none; while the
+            // player lives, the countdown keeps resetting to a 2 to 8 second delay.
+            if (MainCharacter.Singleton == null || MainCharacter.Singleton.GetDeadState())
             {
                 timeBetweenRandomTargets -= Time.deltaTime;
                 if (timeBetweenRandomTargets <= 0.0f)
