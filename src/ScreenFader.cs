@@ -32,7 +32,7 @@ public class ScreenFader : MonoBehaviour {
 		if (up) {
 			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
 		} else {
-			image.color = Color32.Lerp(image.color	, colorWhite, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color	, colorWhite, fadeSpeed * Time.deltaTime);
 			// Loading waits until alpha is nearly zero and is skipped when nextLevelName is null
 			// or empty.
 			if (image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {

@@ -64,6 +64,9 @@ namespace Tests
             Assert.Equal(1, logo.GetComponent<Image>().color.a);
             Assert.Null(EngineHost.LoadedLevel);
             EngineHost.Run(0.2f);
+            Assert.InRange(logo.GetComponent<Image>().color.a, 0.5f, 0.95f);
+            Assert.Null(EngineHost.LoadedLevel);
+            EngineHost.Run(3.5f);
             Assert.Equal("Game", EngineHost.LoadedLevel);
         }
 
