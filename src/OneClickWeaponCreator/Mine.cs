@@ -78,21 +78,24 @@ namespace RALNEVAN.OneClickWeaponCreator
 				
 				
 				//le pegamos al personaje
-				float	dist	=	Vector3.Distance(MainCharacter.Singleton.transform.position, this.transform.position);
-				// Player damage is 5*(6/dist)^3: 100 at zero distance, 40 at 3 units, 10 at about
-				// 4.76 units and about 5 near the 6-unit edge.
-				if(dist < 6)
+				if(MainCharacter.Singleton)
 				{
-					float	damageToPlayer	=	100;
-					if(dist > 0)
+					float	dist	=	Vector3.Distance(MainCharacter.Singleton.transform.position, this.transform.position);
+					// Player damage is 5*(6/dist)^3: 100 at zero distance, 40 at 3 units, 10 at about
+					// 4.76 units and about 5 near the 6-unit edge.
+					if(dist < 6)
 					{
-						// dist is above zero here, so there is no division by zero; above 1.8
-						// units the damage stays under 185.
-						float		q	=	6/dist;
-						damageToPlayer		=	5*Mathf.Pow(q, 3);
-					}
-					MainCharacter.Singleton.ReceiveAttack(damageToPlayer);
-				}				
+						float	damageToPlayer	=	100;
+						if(dist > 0)
+						{
+							// dist is above zero here, so there is no division by zero; above 1.8
+							// units the damage stays under 185.
+							float		q	=	6/dist;
+							damageToPlayer		=	5*Mathf.Pow(q, 3);
+						}
+						MainCharacter.Singleton.ReceiveAttack(damageToPlayer);
+					}				
+				}
 				
 				// Marked spent before the chain reaction, so an explosion that reaches back to
 				// this mine does nothing.

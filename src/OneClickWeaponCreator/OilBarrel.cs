@@ -92,16 +92,19 @@ namespace RALNEVAN.OneClickWeaponCreator
 				}
 				
 				//le pegamos al personaje
-				float	dist	=	Vector3.Distance(MainCharacter.Singleton.transform.position, this.transform.position);
-				if(dist < 6)
+				if(MainCharacter.Singleton)
 				{
-					float	damageToPlayer	=	100;
-					if(dist > 0)
+					float	dist	=	Vector3.Distance(MainCharacter.Singleton.transform.position, this.transform.position);
+					if(dist < 6)
 					{
-						float		q	=	6/dist;
-						damageToPlayer		=	5*Mathf.Pow(q, 3);
+						float	damageToPlayer	=	100;
+						if(dist > 0)
+						{
+							float		q	=	6/dist;
+							damageToPlayer		=	5*Mathf.Pow(q, 3);
+						}
+						MainCharacter.Singleton.ReceiveAttack(damageToPlayer);
 					}
-					MainCharacter.Singleton.ReceiveAttack(damageToPlayer);
 				}
 										
 				this.isWorking	=	false;
