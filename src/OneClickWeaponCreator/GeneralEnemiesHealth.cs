@@ -21,6 +21,7 @@ namespace RALNEVAN.OneClickWeaponCreator
         
         Animator actualAnimator;                        
         AudioSource enemyAudioSource;                   
+        AudioClip hurtClip;
         CapsuleCollider capsuleCollider;                 
         NavMeshAgent actualAgent;
         Rigidbody actualRigidBody;
@@ -36,10 +37,11 @@ namespace RALNEVAN.OneClickWeaponCreator
             capsuleCollider = GetComponent<CapsuleCollider>();
             actualAgent = GetComponent<NavMeshAgent>();
             actualRigidBody = GetComponent<Rigidbody>();
+            if (enemyAudioSource) { hurtClip = enemyAudioSource.clip; }
 
-            // Missing required components deactivate the object here, but the lines below still
-            // run, so a missing collider or rigidbody throws.
+            // Missing required components deactivate the object here, and the rest is skipped.
             CheckBasicObjects();
+            if (!gameObject.activeSelf) { return; }
             currentHealth = startingHealth;
             // Restore sends the enemy back to this spawn position.
             restorePosition = transform.position;
@@ -117,6 +119,8 @@ namespace RALNEVAN.OneClickWeaponCreator
             isDead = false;
             isSinking = false;
             actualAgent.enabled = true;
+            // Death put the death clip on the source; hits play the hurt clip again.
+            if (enemyAudioSource) { enemyAudioSource.clip = hurtClip; }
 
 
             if(disableCapsuleColliders)

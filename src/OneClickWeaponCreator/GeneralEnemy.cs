@@ -78,8 +78,8 @@ namespace RALNEVAN.OneClickWeaponCreator
 
         public override void Kill(GenericWeaponBase actualWeapon, Vector3 o, Vector3 p, float strikeSpeed, bool forceEnemyExplosion)
         {
-            // Deals a flat 100 damage, which kills only if currentHealth is at most 100.
-            enemyHealth.TakeDamage(100, o, "GeneralEnemy -> Kill");
+            // Deals all the health that is left.
+            enemyHealth.TakeDamage(enemyHealth.currentHealth, o, "GeneralEnemy -> Kill");
         }
 
         void OnTriggerExit(Collider col)
