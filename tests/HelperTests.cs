@@ -19,10 +19,10 @@ namespace Tests
             GameObject crosshair = new GameObject("Crosshair", typeof(RectTransform));
             Image image = crosshair.AddComponent<Image>();
             GenericCrosshair generic = crosshair.AddComponent<GenericCrosshair>();
-            EngineHost.Run(1.1f);
+            EngineHost.Run(12.0f);
 
             Assert.Equal(generic.enemyDetectedColor, image.color);
-            Assert.Equal(new Vector3(3, 3, 1), crosshair.transform.localScale);
+            Assert.Equal(0, Vector3.Distance(new Vector3(3, 3, 1), crosshair.transform.localScale), 4);
             Assert.True(player.GetActualWeaponActualBullets() < player.GetActualWeaponMaxBullets());
         }
 
@@ -34,10 +34,10 @@ namespace Tests
             GameObject crosshair = new GameObject("Crosshair");
             GUITexture texture = crosshair.AddComponent<GUITexture>();
             GenericCrosshair generic = crosshair.AddComponent<GenericCrosshair>();
-            EngineHost.Run(1.1f);
+            EngineHost.Run(12.0f);
 
             Assert.Equal(generic.nightSceneColor, texture.color);
-            Assert.Equal(1.5f, crosshair.transform.localScale.x);
+            Assert.Equal(1.5f, crosshair.transform.localScale.x, 4);
             Assert.Equal(1.5f * 1280 / 720, crosshair.transform.localScale.y, 4);
         }
 

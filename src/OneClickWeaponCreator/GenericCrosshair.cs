@@ -104,9 +104,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				if(this.enemyDetected)
 				{
 					desiredColor		=	this.enemyDetectedColor;
-					// Time.time as the lerp factor is at least 1 after the first second, so the
-					// scale jumps straight to its target.
-					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.enemyDetectedSCale, Time.time);
+					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.enemyDetectedSCale, Time.deltaTime);
 				}
 				else
 				{
@@ -118,7 +116,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 					{
 						desiredColor	=	daySceneColor;
 					}
-					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.normalScale, Time.time);
+					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.normalScale, Time.deltaTime);
 				}
 				this.GetComponent<GUITexture>().color	=	desiredColor;
 				
@@ -137,7 +135,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				if(this.enemyDetected)
 				{
 					desiredColor		=	this.enemyDetectedColor;
-					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.enemyDetectedSCale, Time.time);
+					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.enemyDetectedSCale, Time.deltaTime);
 				}
 				else
 				{
@@ -149,7 +147,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 					{
 						desiredColor	=	daySceneColor;
 					}
-					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.normalScale, Time.time);
+					this.scaleMultiplier	=	Mathf.Lerp(this.scaleMultiplier, this.normalScale, Time.deltaTime);
 				}
 				this.GetComponent<UnityEngine.UI.Image>().color	=	desiredColor;
 				
