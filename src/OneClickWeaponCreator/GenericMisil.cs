@@ -69,12 +69,14 @@ namespace RALNEVAN.OneClickWeaponCreator
 				Ray myRay = theCamera.ScreenPointToRay(position2D);
 		        RaycastHit[] hits = Physics.RaycastAll(myRay);				
 				
-				// RaycastAll gives hits in no fixed order, so the aim uses the last hit in the
-				// array that is not the shooter.
+				// RaycastAll gives hits in no fixed order, so the aim uses the nearest hit that is
+				// not the shooter.
+				float nearestHitDistance = float.MaxValue;
 				foreach(RaycastHit hit in hits)
 				{
-					if(!hit.collider.Equals(shooter.CharacterRigidBodyCollider))
+					if(!hit.collider.Equals(shooter.CharacterRigidBodyCollider) && hit.distance < nearestHitDistance)
 					{
+						nearestHitDistance = hit.distance;
 						//calculamos hijo de puta con dispersion
 						Vector3 dispersionPosition = (-this.linkedWeapon.Dispersion + 2*this.linkedWeapon.Dispersion*(Random.Range(0, 1000)/1000f))*Vector3.one;
 						shootForward	=	(hit.point + dispersionPosition - this.linkedWeapon.LaunchZone.transform.position).normalized;

@@ -68,19 +68,19 @@ namespace RALNEVAN.OneClickWeaponCreator
                 {
                     Ray ray = camera.ScreenPointToRay(new Vector2(0.5f * Screen.width, 0.5f * Screen.height));
                     RaycastHit[] hits = Physics.RaycastAll(ray);
-                    // Every hit other than the shooter's own body collider overwrites newForward,
-                    // so the hit that comes last in the array decides the aim, not the nearest
-                    // one.
+                    // The nearest hit other than the shooter's own body collider decides the aim.
+                    float nearestHitDistance = float.MaxValue;
                     for (int i = 0; i < hits.Length; i++)
                     {
                         RaycastHit hit = hits[i];
 
-                        if (!hit.collider.Equals(shooter.CharacterRigidBodyCollider))
+                        if (!hit.collider.Equals(shooter.CharacterRigidBodyCollider) && hit.distance < nearestHitDistance)
                         {
                             // Hits 900 units or more away are ignored, and the bullet keeps the
                             // launch zone's forward direction.
                             if (Vector3.Distance(this.transform.position, hit.point) < this.maxRayCastDistance)
                             {
+                                nearestHitDistance = hit.distance;
                                 newForward = ((hit.point + randomVector) - launchZone.transform.position).normalized;
                             }
                         }

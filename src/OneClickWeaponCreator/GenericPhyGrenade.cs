@@ -56,14 +56,16 @@ namespace RALNEVAN.OneClickWeaponCreator
             {
                 Ray ray = camera.ScreenPointToRay(new Vector2(0.5f * Screen.width, 0.5f * Screen.height));
                 RaycastHit[] hits = Physics.RaycastAll(ray);
+                float nearestHitDistance = float.MaxValue;
                 for (int i = 0; i < hits.Length; i++)
                 {
                     RaycastHit hit = hits[i];
 
-                    if (!hit.collider.Equals(shooter.CharacterRigidBodyCollider))
+                    if (!hit.collider.Equals(shooter.CharacterRigidBodyCollider) && hit.distance < nearestHitDistance)
                     {
-                        // A fresh random offset is drawn for each hit, and the last non-shooter
-                        // hit sets the direction.
+                        // A fresh random offset is drawn for each nearer hit, and the nearest
+                        // non-shooter hit sets the direction.
+                        nearestHitDistance = hit.distance;
                         Vector3 randomVector = (-linkedWeapon.Dispersion + (2.0f * linkedWeapon.Dispersion * Random.Range(0, 1000) / 1000.0f)) * Vector3.one;
                         newForward = ((hit.point + randomVector) - linkedWeapon.LaunchZone.transform.position).normalized;
                     }
