@@ -13,14 +13,14 @@ public class ScreenFader : MonoBehaviour {
 	/// <summary>
 	/// Both colors are white; only alpha differs, so the fade changes opacity, not hue.
 	/// </summary>
-	private Color32 colorWhite = new Color32(0xFF, 0xFF, 0xFF, 0);	
-	private Color32 colorBlack = new Color32(0xFF, 0xFF, 0xFF, 0xFF);	
+	private Color32 transparentWhite = new Color32(0xFF, 0xFF, 0xFF, 0);	
+	private Color32 opaqueWhite = new Color32(0xFF, 0xFF, 0xFF, 0xFF);	
 	private bool up = true;
 
 	// Use this for initialization
 	void Awake() {
 		image = GetComponent<Image>();
-		image.color = colorWhite;
+		image.color = transparentWhite;
 		Invoke("ShowLogo", showLogoDelay);
 	}
 
@@ -30,9 +30,9 @@ public class ScreenFader : MonoBehaviour {
 	
 	void Update() {
 		if (up) {
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, opaqueWhite, fadeSpeed * Time.time);
 		} else {
-			image.color = Color32.Lerp(image.color	, colorWhite, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color	, transparentWhite, fadeSpeed * Time.deltaTime);
 			// Loading waits until alpha is nearly zero and is skipped when nextLevelName is null
 			// or empty.
 			if (image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
