@@ -53,7 +53,6 @@ namespace RALNEVAN.OneClickWeaponCreator
 		float tremorMultiplier = 0.1f;
 		float cameraYOffset = 0.0f;// unidades en Y de movimiento de descenso de camara
 		float cameraRotation = 0.0f;
-		object Playerco;
 
 
 		// AIM
@@ -102,7 +101,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		Transform ThirdPersonCharacterModel = null;	
 		Animator thirdPersonAnimator;		// our animator component
 		string actualAnimationName = RIFLE_NAME;
-		string actionSufix = "Guard";
+		string actionSufix = GUARD_ANIMATION_SUFIX;
 		bool alwaysPlayAnimations = false;
 		bool doingAnAttack = false;
 		bool receivingShoot = false;
@@ -227,7 +226,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		public Collider CharacterRigidBodyCollider{
             get
             {
-                return (CharacterRigidBody.GetComponent<Collider>() as Collider );
+                return CharacterRigidBody.GetComponent<Collider>();
             }
 		}
 
@@ -1257,10 +1256,9 @@ namespace RALNEVAN.OneClickWeaponCreator
 			}
 			string animationName = MAIN_CHARACTER_WEAPONS_ANIMATION_PREFIX + actualAnimationName + actionSufix;
 			
-			// The hard-coded name matches the prefix, BAZOOKA_NAME and SHOOT_ANIMATION_SUFIX
-			// joined together. It stops the bazooka shoot clip from playing after the selection
-			// has moved to another weapon type.
-			bool repositionAnimationsToOriginal = WeaponPosition.y < weaponBasePositionY - 1.0f  || !GetCameraInZeroPosition() || (animationName == "Weapon_BazookaShoot" && !(GetActualWeapon().weaponType == GenericWeapon.WeaponType.bazooka));
+			// The bazooka shoot clip stops playing once the selection has moved to another weapon
+			// type.
+			bool repositionAnimationsToOriginal = WeaponPosition.y < weaponBasePositionY - 1.0f  || !GetCameraInZeroPosition() || (animationName == MAIN_CHARACTER_WEAPONS_ANIMATION_PREFIX + BAZOOKA_NAME + SHOOT_ANIMATION_SUFIX && !(GetActualWeapon().weaponType == GenericWeapon.WeaponType.bazooka));
             if (force)
             {
                 EnableOrDisableRenderers();
@@ -1279,7 +1277,7 @@ namespace RALNEVAN.OneClickWeaponCreator
             	meshAnimation.Play(animationName);
 				// Stopping the rifle guard clip right after playing means that when it is the
 				// chosen clip, it plays only this frame.
-				meshAnimation.Stop("Weapon_RifleGuard");
+				meshAnimation.Stop(MAIN_CHARACTER_WEAPONS_ANIMATION_PREFIX + RIFLE_NAME + GUARD_ANIMATION_SUFIX);
 			}
 		}
 
@@ -1744,7 +1742,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			for(int i = 0; i < GenericMisil.MAX_MISIL_NUMBER; i++){
 				GameObject g = (GameObject)Instantiate(genericMisil);
 				g.transform.parent = misilsContainer.transform;
-				g.transform.gameObject.SetActive(false);
+				g.SetActive(false);
 				g.name = genericMisil.name;
 				misilList.Add(g);
 			}
@@ -2108,7 +2106,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
         
 		/// <summary>
-		/// Bullet speed is passed as 4.0. Ammo is reduced once per shot, not once per pellet.
+		/// Each bullet lives 4 s. Ammo is reduced once per shot, not once per pellet.
 		/// </summary>
 		private void ShootSimpleBullets(string zone){
 
