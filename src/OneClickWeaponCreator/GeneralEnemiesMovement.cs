@@ -37,14 +37,14 @@ namespace RALNEVAN.OneClickWeaponCreator
                 if (actualAgent.enabled)
                 {
                     // TOO_FAR_POSITION means "no decoy"; decoys take priority over the player.
-                    Vector3 nd = BasicDefines.TOO_FAR_POSITION;
+                    Vector3 nearDecoyPosition = BasicDefines.TOO_FAR_POSITION;
 
                     if (DecoyHandler.Singleton)
-                    { nd = DecoyHandler.Singleton.GetNearDecoyPosition(transform.position); }
+                    { nearDecoyPosition = DecoyHandler.Singleton.GetNearDecoyPosition(transform.position); }
 
-                    if (nd != BasicDefines.TOO_FAR_POSITION)
+                    if (nearDecoyPosition != BasicDefines.TOO_FAR_POSITION)
                     {
-                        actualAgent.SetDestination(nd);
+                        actualAgent.SetDestination(nearDecoyPosition);
                     }
                     else
                         actualAgent.SetDestination(MainCharacter.Singleton.transform.position);

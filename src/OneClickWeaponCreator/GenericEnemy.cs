@@ -370,14 +370,14 @@ namespace RALNEVAN.OneClickWeaponCreator
                 // Once the general-target timer runs out, the enemy chases a decoy or the player.
                 if (timerBeforeTakePlayerAsTarget <= 0.0f)
                 {
-                    Vector3 nd = BasicDefines.TOO_FAR_POSITION;
+                    Vector3 nearDecoyPosition = BasicDefines.TOO_FAR_POSITION;
 
                     if (DecoyHandler.Singleton)
-                    { nd = DecoyHandler.Singleton.GetNearDecoyPosition(transform.position); }
+                    { nearDecoyPosition = DecoyHandler.Singleton.GetNearDecoyPosition(transform.position); }
 
-                    if (nd != BasicDefines.TOO_FAR_POSITION)
+                    if (nearDecoyPosition != BasicDefines.TOO_FAR_POSITION)
                     {
-                        NewTarget(nd, "UpdateCharacterStatesByCharacterState C");
+                        NewTarget(nearDecoyPosition, "UpdateCharacterStatesByCharacterState C");
                     }
                     else
                         NewTarget(MainCharacter.Singleton.transform.position, "UpdateCharacterStatesByCharacterState B");
@@ -441,8 +441,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                 // target by hand.
                 if (meshAgent.velocity == Vector3.zero)
                 {
-                    Vector3 lokingVector = actualTarget;
-                    transform.LookAt(lokingVector);
+                    transform.LookAt(actualTarget);
                 }
                 if (assignMeshAgentDestination && !staticEnemy) { meshAgent.destination = actualTarget; }
             }

@@ -121,7 +121,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			if(this.isWorking)
 			{
 				//can explode with surounding collisions
-				Collider	collision	=	col.collider;
+				Collider	hitCollider	=	col.collider;
 			
 				bool	canDoDamage	=	true;
 				
@@ -129,11 +129,11 @@ namespace RALNEVAN.OneClickWeaponCreator
 				// does not burst right after launch.
 				if(this.lastShooter)
 				{
-					if((collision.gameObject).Equals(this.lastShooter.gameObject))
+					if(hitCollider.gameObject.Equals(this.lastShooter.gameObject))
 					{
 						canDoDamage	=	false;
 					}
-					if(collision.Equals(this.lastShooter.CharacterRigidBodyCollider))
+					if(hitCollider.Equals(this.lastShooter.CharacterRigidBodyCollider))
 					{
 						canDoDamage	=	false;
 					}

@@ -109,17 +109,17 @@ namespace RALNEVAN.OneClickWeaponCreator
         {
             if (this.isWorking)
             {
-                Collider colli = col.collider;
+                Collider hitCollider = col.collider;
                 bool mustMakeExplosion = true;
                 // Touching the shooter's object or the shooter's body collider never sets off the
                 // grenade.
                 if (this.lastShooter)
                 {
-                    if (colli.gameObject.Equals(this.lastShooter.gameObject))
+                    if (hitCollider.gameObject.Equals(this.lastShooter.gameObject))
                     {
                         mustMakeExplosion = false;
                     }
-                    if (colli.Equals(this.lastShooter.CharacterRigidBodyCollider))
+                    if (hitCollider.Equals(this.lastShooter.CharacterRigidBodyCollider))
                     {
                         mustMakeExplosion = false;
                     }

@@ -34,7 +34,7 @@ namespace RALNEVAN.OneClickWeaponCreator
         public bool RecoilEnabled;
         public AudioClip shootSound;
 
-        public Vector3 aimOffset = (Vector3)new Vector2(-0.085f, 0);
+        public Vector3 aimOffset = new Vector3(-0.085f, 0, 0);
         public Vector3 aimRotation = Vector3.zero;
         public float aimFOV = 31.0f;
 

@@ -23,14 +23,14 @@ namespace RALNEVAN.OneClickWeaponCreator
 			if(!actualCamera) { return; }
 			
 			if(actualCamera){
-				Vector3 targetPosition = actualCamera.transform.rotation.eulerAngles;
+				Vector3 targetEulerAngles = actualCamera.transform.rotation.eulerAngles;
 				// Zeroing pitch and roll keeps the object vertical however the camera tilts.
-				targetPosition.x = 0.0f;
-				targetPosition.z = 0.0f;
+				targetEulerAngles.x = 0.0f;
+				targetEulerAngles.z = 0.0f;
                 
 				// fixedRotation is added in Euler degrees after the yaw, for art that is modelled
 				// facing another axis.
-				transform.rotation = Quaternion.Euler(targetPosition+fixedRotation);
+				transform.rotation = Quaternion.Euler(targetEulerAngles+fixedRotation);
 			}
         }
     }

@@ -6,7 +6,7 @@ namespace RALNEVAN.RFPSMP2
 {
     public class MenuButton3D : RALNEVAN.OneClickWeaponCreator.Button3D
     {
-        private GenericSplineFunction cameraSpline;
+        private GenericSplineFunction movementSpline;
         public bool hasMovementSpline = true;
 
         private Vector3 originalPosition = Vector3.zero;
@@ -19,13 +19,13 @@ namespace RALNEVAN.RFPSMP2
             this.originalRotation = this.transform.rotation;
             if (hasMovementSpline)
             {
-                this.cameraSpline = new GenericSplineFunction();
-                this.cameraSpline.AddPoint(new Vector3(0, 1, 0), false);
-                this.cameraSpline.AddPoint(new Vector3(0, -1, 0), true);
-                this.cameraSpline.AddPoint(new Vector3(0, 1, 0), true);
+                this.movementSpline = new GenericSplineFunction();
+                this.movementSpline.AddPoint(new Vector3(0, 1, 0), false);
+                this.movementSpline.AddPoint(new Vector3(0, -1, 0), true);
+                this.movementSpline.AddPoint(new Vector3(0, 1, 0), true);
                 // Starts each button at a random point on the bob path, so the buttons do not move
                 // in step.
-                this.cameraSpline.ActualLength = Random.Range(0, this.cameraSpline.TotalLength);
+                this.movementSpline.ActualLength = Random.Range(0, this.movementSpline.TotalLength);
             }
         }
 
@@ -69,8 +69,8 @@ namespace RALNEVAN.RFPSMP2
             {
                 // The offset is added to the position saved in Load, so the bobbing never drifts
                 // away from it.
-                this.transform.position = this.originalPosition + this.cameraSpline.GetActualPoint();
-                this.cameraSpline.Update(600.0f * Time.deltaTime);
+                this.transform.position = this.originalPosition + this.movementSpline.GetActualPoint();
+                this.movementSpline.Update(600.0f * Time.deltaTime);
             }
         }
     }
